@@ -1,0 +1,31 @@
+namespace Portal.Contracts.Routes;
+
+/// <summary>
+/// Only Type and Path are required; every other member is optional and stays null when not set.
+/// </summary>
+public sealed class PortalResolvedRoute
+{
+    public required string Type { get; init; }
+
+    public required string Path { get; init; }
+
+    public Guid? NodeId { get; init; }
+
+    public Guid? ListId { get; init; }
+
+    public Guid? LibraryId { get; init; }
+
+    public Guid? GroupId { get; init; }
+
+    public Guid? PageId { get; init; }
+
+    /// <summary>Profil pracownika.</summary>
+    public Guid? UserId { get; init; }
+
+    public int? ItemNumber { get; init; }
+
+    /// <summary>Plik w librarce po FileNumber</summary>
+    public int? FileNumber { get; init; }
+
+    public string? Tab { get; init; }
+}
