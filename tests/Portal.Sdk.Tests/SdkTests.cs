@@ -41,8 +41,10 @@ public class SdkTests
 
         loaded.Set("Count", 2);
         await loaded.UpdateAsync();
+        Assert.False(ListHost.LastUpdateSkippedEventReceivers);
         loaded.Set("Count", 3);
         await loaded.UpdateWithoutEventReceiversAsync();
+        Assert.True(ListHost.LastUpdateSkippedEventReceivers);
 
         var found = Assert.Single(await query());
         Assert.Equal((item.ItemRef, "A", 3.0), (found.ItemRef, found.GetString("Title"), found.GetNumber("Count")));
