@@ -40,7 +40,8 @@ public class PermissionsTests
     public void LevelRules()
     {
         Assert.Equal("add", PermissionLevel.Add.ToApiString());
-        Assert.Equal("view", PermissionLevel.None.ToApiString());
+        Assert.Equal("none", PermissionLevel.None.ToApiString());
+        Assert.False(PermissionLevelExtensions.IsSufficient(PermissionLevelExtensions.Parse(PermissionLevel.None.ToApiString()), PermissionLevel.View));
         Assert.Equal(PermissionLevel.Delete, PermissionLevelExtensions.Max(PermissionLevel.Delete, PermissionLevel.View));
         Assert.Equal(PermissionLevel.View, PermissionLevelExtensions.Max(null, PermissionLevel.View));
         Assert.Null(PermissionLevelExtensions.Max(null, null));

@@ -18,10 +18,12 @@ public static class PermissionLevelExtensions
         };
 
     /// <summary>
-    /// Both None and out-of-range values fall back to "view", because there is no "none" case.
+    /// None gives "none", which Parse reads back as null (no access); out-of-range values fall
+    /// back to "view".
     /// </summary>
     public static string ToApiString(this PermissionLevel level) => level switch
     {
+        PermissionLevel.None => "none",
         PermissionLevel.View => "view",
         PermissionLevel.Add => "add",
         PermissionLevel.Edit => "edit",

@@ -19,7 +19,7 @@ public sealed class PortalAclEntry
     public DateTimeOffset? CreatedAt { get; init; }
 
     /// <summary>
-    /// Derived from PermissionLevel through ToApiString, so a None entry reads as "view".
+    /// Derived from PermissionLevel through ToApiString, so a None entry reads as "none".
     /// </summary>
     public string PermissionLevelApi => PermissionLevel.ToApiString();
 }
