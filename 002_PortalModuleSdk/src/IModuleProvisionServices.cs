@@ -3,7 +3,7 @@ namespace Portal.Module.Sdk;
 /// <summary>
 /// Operations a module can ask the host to perform on its behalf when
 /// running install/upgrade. Hides the underlying storage so module
-/// Drivers don't take a dependency on Portal.Persistence or any specific backend.
+/// drivers don't take a dependency on Portal.Persistence or any specific backend.
 ///
 /// All ref keys come from the manifest's <c>Requires[].Key</c>; the host
 /// pre-binds the actual values before calling the module, and the module

@@ -71,7 +71,7 @@ public sealed class ListItemQueryBuilder
         return this;
     }
 
-    /// <summary>Friendlier field-centric execute — no magic string ops.</summary>
+    /// <summary>Friendlier field-centric API — no magic string ops.</summary>
     public ListItemQueryBuilder WhereField(string column, Action<ListItemFieldFilterBuilder> configure)
     {
         var b = new ListItemFieldFilterBuilder(column);

@@ -13,9 +13,8 @@ public static class PortalJson
     {
         if (value is null)
         {
-            // Passing null options still yields a JsonValueKind.Null element rather than a default
-            // one.
-            return JsonSerializer.SerializeToElement<object?>(null, (JsonSerializerOptions?)null);
+            // A null value still yields a JsonValueKind.Null element rather than a default one.
+            return JsonSerializer.SerializeToElement<object?>(null);
         }
 
         if (value is JsonElement element)

@@ -1,5 +1,4 @@
 using System.Text.Json;
-using Portal.Contracts.Lists;
 
 namespace Portal.Contracts.Lists;
 

@@ -3,7 +3,7 @@ using System.Text.Json.Serialization;
 namespace Portal.Contracts.Permissions;
 
 /// <summary>
-/// Hierarchical permission level — totals order: none → view → add → edit → delete → full.
+/// Hierarchical permission level — total order: none → view → add → edit → delete → full.
 /// </summary>
 [JsonConverter(typeof(JsonStringEnumConverter<PermissionLevel>))]
 public enum PermissionLevel
