@@ -2,7 +2,7 @@ using System.Text.Json;
 
 namespace Portal.Contracts.Lists;
 
-/// <summary>Schemat kolumn listy — mapowanie internal_name.</summary>
+/// <summary>Схема колонок списка — сопоставление internal_name.</summary>
 public sealed class ListFieldSchema
 {
     private readonly Dictionary<string, FieldInfo> _byName;

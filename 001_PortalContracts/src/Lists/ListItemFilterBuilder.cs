@@ -2,7 +2,7 @@ using System.Linq;
 
 namespace Portal.Contracts.Lists;
 
-/// <summary>Buduje filtr z warunków na wielu kolumnach, łączonych przez and / or.</summary>
+/// <summary>Строит фильтр из условий по нескольким колонкам, объединённых через and / or.</summary>
 public sealed class ListItemFilterBuilder
 {
     private readonly List<FilterCondition> _conditions = new();

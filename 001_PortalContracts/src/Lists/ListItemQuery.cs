@@ -1,6 +1,6 @@
 namespace Portal.Contracts.Lists;
 
-/// <summary>Parametry pobierania pozycji listy.</summary>
+/// <summary>Параметры получения элементов списка.</summary>
 public sealed class ListItemQuery
 {
     public Guid? ViewId { get; set; }

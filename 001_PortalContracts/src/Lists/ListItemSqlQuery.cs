@@ -1,6 +1,6 @@
 namespace Portal.Contracts.Lists;
 
-/// <summary>Wynik kompilacji zapytania (parametryzowany SQL WHERE + ORDER BY).</summary>
+/// <summary>Результат компиляции запроса (параметризованный SQL WHERE + ORDER BY).</summary>
 public sealed class ListItemSqlQuery
 {
     public required string WhereClause { get; init; }

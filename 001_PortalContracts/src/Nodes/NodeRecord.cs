@@ -1,6 +1,6 @@
 namespace Portal.Contracts.Nodes;
 
-/// <summary>Wspólny model węzła.</summary>
+/// <summary>Общая модель узла.</summary>
 public sealed class NodeRecord
 {
     public Guid Id { get; init; }

@@ -8,21 +8,21 @@ namespace Portal.Contracts.Permissions;
 [JsonConverter(typeof(JsonStringEnumConverter<PermissionLevel>))]
 public enum PermissionLevel
 {
-    /// <summary>Brak dostępu.</summary>
+    /// <summary>Нет доступа.</summary>
     None = 0,
 
-    /// <summary>Odczyt.</summary>
+    /// <summary>Чтение.</summary>
     View = 1,
 
-    /// <summary>Dodawanie do listy / pliku.</summary>
+    /// <summary>Добавление в список / файл.</summary>
     Add = 2,
 
-    /// <summary>Edycja elementów.</summary>
+    /// <summary>Редактирование элементов.</summary>
     Edit = 3,
 
-    /// <summary>Usuwanie elementów.</summary>
+    /// <summary>Удаление элементов.</summary>
     Delete = 4,
 
-    /// <summary>Pełna kontrola nad zasobem.</summary>
+    /// <summary>Полный контроль над ресурсом.</summary>
     Full = 5,
 }

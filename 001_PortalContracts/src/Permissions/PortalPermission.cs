@@ -1,8 +1,8 @@
 namespace Portal.Contracts.Permissions;
 
 /// <summary>
-/// Wyliczone uprawnienia efektywne (pojedyncza wartość enum + helpery).
-/// Odpowiedź API może też wyprodukować obiekt z flagami CanEdit / CanDelete — patrz <see cref="ToApiFlags"/>.
+/// Вычисленные эффективные права (одно значение enum + хелперы).
+/// Ответ API может также содержать объект с флагами CanEdit / CanDelete — см. <see cref="ToApiFlags"/>.
 /// </summary>
 public sealed class PortalPermission
 {
@@ -41,7 +41,7 @@ public sealed class PortalPermission
     public static PortalPermission FromLevel(PermissionLevel? level) =>
         level is not null ? new PortalPermission(level) : None;
 
-    /// <summary>Wynik zgodny z konwencją API (snake_case).</summary>
+    /// <summary>Результат по соглашению API (snake_case).</summary>
     public object ToApiFlags() => new
     {
         permission_level = Level?.ToApiString(),

@@ -19,12 +19,12 @@ public sealed class PortalResolvedRoute
 
     public Guid? PageId { get; init; }
 
-    /// <summary>Profil pracownika.</summary>
+    /// <summary>Профиль сотрудника.</summary>
     public Guid? UserId { get; init; }
 
     public int? ItemNumber { get; init; }
 
-    /// <summary>Plik w librarce po FileNumber</summary>
+    /// <summary>Файл в библиотеке по FileNumber</summary>
     public int? FileNumber { get; init; }
 
     public string? Tab { get; init; }

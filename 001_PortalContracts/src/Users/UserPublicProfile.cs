@@ -2,7 +2,7 @@ using System.Text.Json.Serialization;
 
 namespace Portal.Contracts.Users;
 
-/// <summary>Widoczny srodku portalu profil pracownika — bez tokenow i haszy hasel.</summary>
+/// <summary>Видимый внутри портала профиль сотрудника — без токенов и хэшей паролей.</summary>
 public sealed class UserPublicProfile
 {
     /// <summary>
@@ -91,7 +91,7 @@ public sealed class UserDepartmentPathItem
     public string Title { get; init; } = string.Empty;
 }
 
-/// <summary>Wezel drzewa organizacyjnego dla profilu uzytkownika.</summary>
+/// <summary>Узел организационного дерева для профиля пользователя.</summary>
 public sealed class UserOrgNode
 {
     [JsonPropertyName("id")]
@@ -109,20 +109,20 @@ public sealed class UserOrgNode
     [JsonPropertyName("has_avatar")]
     public bool HasAvatar { get; init; }
 
-    /// <summary>Czy wezel ma podwladnych (do pokazania przycisku rozwijania).</summary>
+    /// <summary>Есть ли у узла подчинённые (для показа кнопки раскрытия).</summary>
     [JsonPropertyName("has_children")]
     public bool HasChildren { get; init; }
 }
 
-/// <summary>Lancuch organizacyjny od biezacego uzytkownika w gore do dyrektora.</summary>
+/// <summary>Цепочка подчинения от текущего пользователя вверх до директора.</summary>
 public sealed class UserOrgChain
 {
-    /// <summary>Od biezacego uzytkownika (indeks 0) do dyrektora (ostatni indeks).</summary>
+    /// <summary>От текущего пользователя (индекс 0) до директора (последний индекс).</summary>
     [JsonPropertyName("chain")]
     public IReadOnlyList<UserOrgNode> Chain { get; init; } = Array.Empty<UserOrgNode>();
 }
 
-/// <summary>Bezposredni podwladni wezla.</summary>
+/// <summary>Прямые подчинённые узла.</summary>
 public sealed class UserOrgChildren
 {
     /// <summary>
